@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+
+namespace TeleUtilities.Windows.Forms
+{
+    /// <summary>
+    ///     Prioritt eines einzelnen Elements des Reports
+    /// </summary>
+    internal enum _ReportElementPriorität : int
+    {
+        /// <summary>
+        ///     Eine einfache Meldung.
+        /// </summary>
+        Meldung = 0,
+
+        /// <summary>
+        ///     Eine einfache Warnung.
+        /// </summary>
+        Warnung = 1,
+
+        /// <summary>
+        ///     Ein schwerer Fehler.
+        /// </summary>
+        Fehler = 2
+    }
+}

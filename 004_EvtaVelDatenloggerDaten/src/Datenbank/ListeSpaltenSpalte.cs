@@ -1,0 +1,12 @@
+namespace EvtaVel.Datenlogger.Daten.Datenbank
+	{
+	/// <summary>
+	/// Member order fixes each numeric value.
+	/// </summary>
+	enum ListeSpaltenSpalte
+		{
+		Spalte,
+		Sichtbar,
+		Breite,
+		}
+	}

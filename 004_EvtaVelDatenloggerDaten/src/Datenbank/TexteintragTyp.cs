@@ -1,0 +1,12 @@
+namespace EvtaVel.Datenlogger.Daten.Datenbank
+	{
+	/// <summary>
+	/// Append only; the numeric values depend on the order.
+	/// </summary>
+	enum TexteintragTyp
+		{
+		Systemtext,
+		Text,
+		Projektinfo,
+		}
+	}
