@@ -4,10 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 
-using TeleUtilities.General;
-using TeleUtilities.IO;
-
-using TeleUtilities.IO.Log;
 using TeleUtilities.Windows.Forms;
 
 using EvtaVel.Datenlogger.Daten.Datenbank;

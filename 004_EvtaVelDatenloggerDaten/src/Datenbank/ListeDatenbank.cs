@@ -10,17 +10,6 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 	#region Tabelle: Liste - Spalten
 
 	/// <summary>
-	/// Member order matches the column order added in the ListeSpalten constructor.
-	/// </summary>
-	enum ListeSpaltenSpalte
-	{
-		Spalte,
-
-		Sichtbar,
-		Breite
-	}
-
-	/// <summary>
 	/// Holds one row per ListeSpalte enum value, in enum order, with visibility and width for each
 	/// list column.
 	/// </summary>
@@ -538,13 +527,6 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 	#endregion
 
 	#region Tabelle: Liste - Texteinträge
-
-	enum ListeTexteinträgeSpalte
-	{
-		Index,
-
-		Sichtbar
-	}
 
 	/// <summary>
 	/// One row per session text entry, storing only whether it is shown in the list.

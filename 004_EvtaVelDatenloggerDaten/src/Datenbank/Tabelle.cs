@@ -76,7 +76,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		/// subclass's constant is used, for example "tabletextentries" plus view index 3 gives
 		/// "tabletextentries3".
 		/// </summary>
-		public AnsichtTabelle(Ansicht ansicht): base()
+		public AnsichtTabelle(EvtaVel.Datenlogger.Daten.Ansicht ansicht): base()
 		{
 			this.TableName = GetIndiziertenDatenbankName(DatenbankName, ansicht.Index);
 		}
