@@ -182,5 +182,15 @@ namespace EvtaVel.Datenlogger.Daten
 				writer.Close();
 			base.Schließen();
 		}
+
+		/// <summary>
+		/// Konvertiert die Ausnahme in eine <see cref="SitzungSpeichernAusnahme">SitzungSpeichernAusnahme</see>.
+		/// </summary>
+		/// <param name="innerException">Die zu konvertierende Ausnahme.</param>
+		/// <returns>Die benutzerfreundliche Ausnahme.</returns>
+		protected override SitzungBehandelnAusnahme GetAusnahme( Exception innerException )
+		{
+			return new SitzungSpeichernAusnahme( Report, innerException );
+		}
 	}
 }

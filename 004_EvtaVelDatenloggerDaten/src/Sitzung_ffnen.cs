@@ -251,6 +251,11 @@ namespace EvtaVel.Datenlogger.Daten
             
             base.Schließen();
         }
+
+        protected override SitzungBehandelnAusnahme GetAusnahme(System.Exception innerException)
+        {
+            return new SitzungÖffnenAusnahme(Report, innerException);
+        }
         #endregion
     }
 
@@ -259,10 +264,8 @@ namespace EvtaVel.Datenlogger.Daten
     /// Carries the report dialog so callers can show the collected warnings and errors with the
     /// failure.
     /// </summary>
-    public class SitzungÖffnenAusnahme:System.ApplicationException
+    public class SitzungÖffnenAusnahme:SitzungBehandelnAusnahme
     {
-        private ReportDialog report;
-
         public SitzungÖffnenAusnahme(ReportDialog report)
             :this(report, (System.Exception)null)
         {
@@ -279,14 +282,8 @@ namespace EvtaVel.Datenlogger.Daten
         }
 
         public SitzungÖffnenAusnahme(ReportDialog report, string message, System.Exception innerException)
-            :base(message, innerException)
+            :base(report, message, innerException)
         {
-            this.report = report;
-        }
-
-        public ReportDialog Report
-        {
-            get { return report; }
         }
 
         private static string GetMessage()

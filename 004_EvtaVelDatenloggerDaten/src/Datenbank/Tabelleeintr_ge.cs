@@ -86,6 +86,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
         public void Konstruiere()
         {
             Clear();
+            Columns.Clear();
 
             // Standardtexte
             {
