@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using EvtaVel.Datenlogger.Daten;
 using Xunit;
 

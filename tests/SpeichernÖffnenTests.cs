@@ -1,8 +1,8 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Xml;
 using EvtaVel.Datenlogger.Daten;
 using TeleUtilities.Windows.Forms;
 using Xunit;
@@ -54,7 +54,7 @@ namespace Tests
 			Assert.True(liste.Spalten[(int) ListeSpalte.Rohwert].Sichtbar);
 			Assert.Equal(new[] { true, false }, liste.Texteinträge.Cast<Liste.Texteintrag>().Select(t => t.Sichtbar));
 			Assert.Equal("T3", liste.Texteinträge[0].Textkurz);
-			Assert.Equal(new object[] { 12.5, 7.0, 8.0 }, liste.Datentabelle.Rows.Cast<System.Data.DataRow>().Select(z => liste.GetItem(z, (int) ListeSpalte.Wert)));
+			Assert.Equal(new object[] { 12.5, 7.0, 8.0 }, liste.Datentabelle.Rows.Cast<DataRow>().Select(z => liste.GetItem(z, (int) ListeSpalte.Wert)));
 			var tabelle = (Tabelle) ansichten[1];
 			Assert.Equal(150, tabelle.DatumZeit.Breite);
 			Assert.Equal(new object[] { true, 70 }, new object[] { tabelle.Texteinträge[0].Sichtbar, tabelle.Texteinträge[0].Breite });
