@@ -116,5 +116,29 @@ namespace Tests
 				File.Delete(datei);
 			}
 		}
+
+		[Fact]
+		public void EineAnsichtOhneTitelUndEinEintragOhneZeitLassenDieDateiLesbar()
+		{
+			string datei = Beispiel.Datei();
+			try
+			{
+				Sitzung sitzung = Beispiel.Sitzung();
+				sitzung.Ansichten.Add(AnsichtTyp.Liste).Titel = null;
+				sitzung.AddEintrag(null, 1u << 16, 515);
+				Assert.True(sitzung.Speichern(datei));
+
+				Sitzung geöffnet = Sitzung.Öffnen(datei);
+				Assert.Equal(0, geöffnet.Report.Warnungen);
+				Ansicht liste = geöffnet.Ansichten.Cast<Ansicht>().Single();
+				Assert.Null(liste.Titel);
+				Assert.Equal(Beispiel.Beginn, (DateTime) liste.FilterAnfang);
+				Assert.Equal(3, liste.Datentabelle.Rows.Count);
+			}
+			finally
+			{
+				File.Delete(datei);
+			}
+		}
 	}
 }

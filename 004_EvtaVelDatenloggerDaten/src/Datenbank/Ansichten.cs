@@ -145,7 +145,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 					writer.WriteAttributeString(Typ.ColumnName, ((int)ze.Typ).ToString());
 
 					// Sonstige Daten
-					writer.WriteAttributeString(Titel.ColumnName, ze.Titel.ToString());
+					writer.WriteAttributeString(Titel.ColumnName, ze.Titel);
 					if (ze.FilterAnfang != null)
 						writer.WriteAttributeString(FilterAnfang.ColumnName, ((DateTime)ze.FilterAnfang).ToString("G", Daten.Sitzung.InvariantInfo));
 					if (ze.FilterEnde != null)

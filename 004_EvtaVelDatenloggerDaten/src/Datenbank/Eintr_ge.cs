@@ -148,13 +148,15 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 			try
 			{
 				Eintrag eintrag = Eintrag.Convert( zeile );
+				// The "G" format with the invariant info must match ParseExact in Öffnen, or
+				// saved files will not load again. The required time is formatted before the
+				// element starts, so an entry without one is not written at all.
+				string datumzeit = ( (DateTime)eintrag.DatumZeit ).ToString( "G", Sitzung.InvariantInfo );
 
 				writer.WriteStartElement( TableName );
 				try
 				{
-					// The "G" format with the invariant info must match ParseExact in Öffnen, or
-					// saved files will not load again.
-					writer.WriteAttributeString( DatumZeit.ColumnName, ( (DateTime)eintrag.DatumZeit ).ToString( "G", Sitzung.InvariantInfo ) );
+					writer.WriteAttributeString( DatumZeit.ColumnName, datumzeit );
 					writer.WriteAttributeString( Rohwert.ColumnName, eintrag.Rohwert.ToString() );
 					writer.WriteAttributeString( Textindex.ColumnName, eintrag.Textindex.ToString() );
 				}

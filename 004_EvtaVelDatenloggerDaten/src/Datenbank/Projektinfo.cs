@@ -294,6 +294,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 			}
 		catch
 			{
+			return false;
 			}
 		
 		return true;
