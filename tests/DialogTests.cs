@@ -114,6 +114,24 @@ namespace Tests
 
 			Assert.Equal(FortschrittDialogResultat.Ausnahme, dialog.ShowDialog());
 			Assert.Same(fehler, dialog.Ausnahme);
+
+			var freigabe = new ManualResetEvent(false);
+			dialog.Funktion = () => freigabe.WaitOne(5000);
+			dialog.Beschreibung = () => "Zeile 1";
+			string beschreibung = null;
+			bool abbrechenBereit = false;
+			Dialoghilfe.Bediene(form =>
+			{
+				beschreibung = Dialoghilfe.Finde(form, "labelBeschreibung").Text;
+				Control abbrechen = Dialoghilfe.Finde(form, "buttonAbbrechen");
+				abbrechenBereit = abbrechen.Visible && abbrechen.Enabled && !Dialoghilfe.Finde(form, "buttonOk").Visible;
+				freigabe.Set();
+				return true;
+			});
+			Assert.Equal(FortschrittDialogResultat.Fertig, dialog.ShowDialog());
+			Assert.Null(dialog.Ausnahme);
+			Assert.Equal("Zeile 1", beschreibung);
+			Assert.True(abbrechenBereit);
 		}
 	}
 

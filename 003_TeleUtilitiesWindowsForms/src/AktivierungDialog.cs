@@ -93,9 +93,9 @@ namespace TeleUtilities.Windows.Forms
         /// <returns>Das Ergebnis des Dialogs (Abbrechen oder Ok)</returns>
         new public DialogResult ShowDialog(IWin32Window owner)
         {
-            // The field is cleared before each call. That way RunDialog never shows the inner form
-            // with a window stored from an earlier call.
-            this.owner = null;
+            // The owner is stored for each call, so RunDialog shows the inner form with this window
+            // and never with one from an earlier call.
+            this.owner = owner;
             // The base class calls RunDialog, which decides how the inner form is shown.
             return base.ShowDialog(owner);
         }

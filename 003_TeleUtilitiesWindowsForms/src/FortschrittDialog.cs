@@ -546,10 +546,10 @@ namespace TeleUtilities.Windows.Forms {
 				// The priority's enum value is the image index, so enum values and image order
 				// must stay in step.
 				e.Graphics.DrawImage(imageList.Images[(int) item.Priorität], new Rectangle(bounds.X, bounds.Y + 1, 16, 16));
-				e.Graphics.DrawLine(new Pen(SystemColors.Control), bounds.Left, bounds.Top, bounds.Right, bounds.Top);
-				e.Graphics.DrawLine(new Pen(SystemColors.Control), bounds.Left, bounds.Bottom, bounds.Right, bounds.Bottom);
+				e.Graphics.DrawLine(SystemPens.Control, bounds.Left, bounds.Top, bounds.Right, bounds.Top);
+				e.Graphics.DrawLine(SystemPens.Control, bounds.Left, bounds.Bottom, bounds.Right, bounds.Bottom);
 				bounds = new Rectangle(bounds.X + (imageList.ImageSize.Width + 2) - 1, bounds.Y + 2, bounds.Width - (imageList.ImageSize.Width + 2) - 1, bounds.Height);
-				e.Graphics.DrawString(item.Text, listBoxReport.Font, new SolidBrush(SystemColors.ControlText), bounds);
+				e.Graphics.DrawString(item.Text, listBoxReport.Font, SystemBrushes.ControlText, bounds);
 			}
 		}
 
@@ -636,6 +636,7 @@ namespace TeleUtilities.Windows.Forms {
 		private FortschrittAbbrechen abbrechen;
 		private FortschrittDialogResultat _resultat;
 		private System.Exception ausnahme;
+		private readonly object sperre = new object();
 
 	//	Konstruktor, Destruktor
 		public _FortschrittDialog() {
@@ -791,6 +792,13 @@ namespace TeleUtilities.Windows.Forms {
 
 		// Thread-Start
 			resultat = FortschrittDialogResultat.Fortschritt;
+			// A dialog shown again starts without the exception, counter and buttons of its last run.
+			ausnahme = null;
+			zähler = 0;
+			buttonAbbrechen.Visible = true;
+			buttonAbbrechen.Enabled = true;
+			buttonOk.Visible = false;
+			AcceptButton = buttonAbbrechen;
 
 			timer = new System.Windows.Forms.Timer();
 			timer.Interval = 250;
@@ -865,14 +873,19 @@ namespace TeleUtilities.Windows.Forms {
 					Funktion();
 				}
 				// A result set earlier by a cancel is kept; neither Fertig nor Ausnahme overwrites
-				// Abbruch, even when Abort raises an exception here.
-				if (resultat == FortschrittDialogResultat.Fortschritt) {
-					resultat = FortschrittDialogResultat.Fertig;
+				// Abbruch, even when Abort raises an exception here. The lock keeps a cancel from
+				// falling between the check and the set.
+				lock (sperre) {
+					if (resultat == FortschrittDialogResultat.Fortschritt) {
+						resultat = FortschrittDialogResultat.Fertig;
+					}
 				}
 			} catch (System.Exception e) {
-				if (resultat == FortschrittDialogResultat.Fortschritt) {
-					resultat = FortschrittDialogResultat.Ausnahme;
-					ausnahme = e;
+				lock (sperre) {
+					if (resultat == FortschrittDialogResultat.Fortschritt) {
+						resultat = FortschrittDialogResultat.Ausnahme;
+						ausnahme = e;
+					}
 				}
 			}
 		}
@@ -897,7 +910,9 @@ namespace TeleUtilities.Windows.Forms {
 		}
 		private void thread_Abbrechen() {
 			if (thread.IsAlive){
-				resultat = FortschrittDialogResultat.Abbruch;
+				lock (sperre) {
+					resultat = FortschrittDialogResultat.Abbruch;
+				}
 
 				// With an Abbrechen delegate the task has to stop by itself and the dialog waits
 				// for the next tick; without one the thread is aborted.

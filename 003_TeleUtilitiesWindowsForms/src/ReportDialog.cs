@@ -33,6 +33,17 @@ namespace TeleUtilities.Windows.Forms
             Reset();
         }
 
+        /// <summary>
+        ///     Gibt mit dem Report auch den Dialog frei.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                this.dialog.Dispose();
+
+            base.Dispose(disposing);
+        }
+
         #region ffentliche Eigenschaften
 
         /// <summary>
@@ -97,8 +108,8 @@ namespace TeleUtilities.Windows.Forms
         /// <returns>Die Antwort des Dialogs</returns>
         new public DialogResult ShowDialog(IWin32Window owner)
         {
-            // Reset the owner
-            this.owner = null;
+            // Store the owner for RunDialog
+            this.owner = owner;
 
             // Show the dialog
             return base.ShowDialog(owner);
