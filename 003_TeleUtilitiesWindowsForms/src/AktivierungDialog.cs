@@ -10,17 +10,17 @@ namespace TeleUtilities.Windows.Forms
     public class AktivierungDialog : CommonDialog, IWin32Window
     {
         /// <summary>
-        ///     Der Dialog, der diese Funktion ausfhrt
+        ///     Der Dialog, der diese Funktion ausführt
         /// </summary>
         readonly private _AktivierungDialog dialog;
 
         /// <summary>
-        ///     Der Besitzer, sofern anderst als der Eigene erwnscht.
+        ///     Der Besitzer, sofern anderst als der Eigene erwünscht.
         /// </summary>
         private IWin32Window owner;
 
         /// <summary>
-        ///     Die Empfnger des Ereignisses beim Besttigen mit Ok.
+        ///     Die Empfänger des Ereignisses beim Bestätigen mit Ok.
         /// </summary>
         private CancelEventHandler OkListener;
 
@@ -32,7 +32,7 @@ namespace TeleUtilities.Windows.Forms
             // Den Dialog erstellen
             this.dialog = new _AktivierungDialog(this);
 
-            // Keine Empfnger vorhanden
+            // Keine Empfänger vorhanden
             this.OkListener = null;
 
             // Werte Initialisieren
@@ -61,7 +61,7 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Ereignis beim Besttigen mit Ok.
+        ///     Ereignis beim Bestätigen mit Ok.
         /// </summary>
         public event CancelEventHandler Ok
         {
@@ -110,7 +110,7 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Geerbt. Diese Funktion fhrt den Dialog aus.
+        ///     Geerbt. Diese Funktion führt den Dialog aus.
         /// </summary>
         /// <param name="hwndOwner">Der Besitzer des Dialogs.</param>
         protected override bool RunDialog(IntPtr hwndOwner)
@@ -135,9 +135,9 @@ namespace TeleUtilities.Windows.Forms
         #region Interne Funktionen und Ereignis-Handler
 
         /// <summary>
-        ///     Wird beim Betttigen von "Ok" ausgelst.
+        ///     Wird beim Betätigen von "Ok" ausgelöst.
         /// </summary>
-        /// <param name="e">Diskutieren der Ausfhrung des Ok's</param>
+        /// <param name="e">Diskutieren der Ausführung des Ok's</param>
         protected internal void OnOk(CancelEventArgs e)
         {
             // The null check avoids calling the delegate when no handlers are attached. A handler

@@ -13,20 +13,20 @@ namespace TeleUtilities.Windows.Forms
     public delegate void FortschrittAbbrechen();
 
     /// <summary>
-    ///     Rckgabe-Werte des Fortschritts-Dialogs.
+    ///     Rückgabe-Werte des Fortschritts-Dialogs.
     /// </summary>
     public enum FortschrittDialogResultat : int
     {
         /// <summary>
-        ///     Der Fortschritt luft noch, der Dialog ist jedoch unerwartet
+        ///     Der Fortschritt läuft noch, der Dialog ist jedoch unerwartet
         ///     und schilliert, sollte nicht auftreten.
         /// </summary>
         Fortschritt = -1,
 
         /// <summary>
         ///     Der Nutzer hat den Vorgang abgebrochen, der Dialog ruht und das
-        ///     Programm kann fortgefhrt werden ohne auf die Fortschritts-Routine
-        ///     zurckzugreifen.
+        ///     Programm kann fortgeführt werden ohne auf die Fortschritts-Routine
+        ///     zurückzugreifen.
         /// </summary>
         Abbruch = 0,
 

@@ -1,20 +1,20 @@
 namespace TeleUtilities.Windows.Forms
 {
     /// <summary>
-    ///     Diese Klasse dient zur Verwaltung von national unterschiedlichen Texten fr verschiedene Sprachen.
+    ///     Diese Klasse dient zur Verwaltung von national unterschiedlichen Texten für verschiedene Sprachen.
     /// </summary>
     public abstract class Lokalisierung : TeleUtilities.Lokalisierung
     {
         #region Felder/Konstanten
 
         /// <summary>
-        ///     Alle Sprachen, welche Ressourcen im Assembly zur Verfgung haben, zu dem dieser Code <I>compiliert</I> wurde.
+        ///     Alle Sprachen, welche Ressourcen im Assembly zur Verfügung haben, zu dem dieser Code <I>compiliert</I> wurde.
         /// </summary>
         public static readonly TeleUtilities.Lokalisierung.Sprache[] definierteSprachen;
 
         #endregion
 
-        #region ffentliche Mitglieder/Eigenschaften
+        #region Öffentliche Mitglieder/Eigenschaften
 
         /// <summary>
         ///     Dient zur Initialisierung des Programms zur Benutzung dieser Klasse

@@ -4,22 +4,22 @@ using System.Windows.Forms;
 namespace TeleUtilities.Windows.Forms
 {
     /// <summary>
-    ///     Report, der die Ausgabe der Warnungen und Fehler bentigt
+    ///     Report, der die Ausgabe der Warnungen und Fehler benötigt
     /// </summary>
     public class ReportDialog : CommonDialog
     {
         /// <summary>
-        ///     Der Dialog, der diese Funktion bernimmt.
+        ///     Der Dialog, der diese Funktion übernimmt.
         /// </summary>
         private _ReportDialog dialog;
 
         /// <summary>
-        ///     Der <see cref="System.Windows.Forms.IWin32Window"/> fr den Report.
+        ///     Der <see cref="System.Windows.Forms.IWin32Window"/> für den Report.
         /// </summary>
         private IWin32Window owner;
 
         /// <summary>
-        ///     Dieser Konstruktor erstellt den Dialog und setzt die Werte zurck.
+        ///     Dieser Konstruktor erstellt den Dialog und setzt die Werte zurück.
         /// </summary>
         public ReportDialog()
         {
@@ -44,10 +44,10 @@ namespace TeleUtilities.Windows.Forms
             base.Dispose(disposing);
         }
 
-        #region ffentliche Eigenschaften
+        #region Öffentliche Eigenschaften
 
         /// <summary>
-        ///     Die Anzahl der Meldungen, die der Report enthlt.
+        ///     Die Anzahl der Meldungen, die der Report enthält.
         /// </summary>
         public int Meldungen
         {
@@ -57,7 +57,7 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Die Anzahl der Warnungen, die der Report enthlt.
+        ///     Die Anzahl der Warnungen, die der Report enthält.
         /// </summary>
         public int Warnungen
         {
@@ -65,7 +65,7 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Die Anzahl der Fehler, die der Report enthlt.
+        ///     Die Anzahl der Fehler, die der Report enthält.
         /// </summary>
         public int Fehler
         {
@@ -86,7 +86,7 @@ namespace TeleUtilities.Windows.Forms
 
         #endregion
 
-        #region ffentliche Funktionen
+        #region Öffentliche Funktionen
 
         /// <summary>
         ///     Diese Funktion zeigt den Dialog zum Anzeigen des Reports an<BR/>
@@ -126,7 +126,7 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Diese Funktion fhrt den Dialog aus.
+        ///     Diese Funktion führt den Dialog aus.
         /// </summary>
         /// <param name="hwndOwner">Der Besitzer des Dialogs.</param>
         /// <returns><see langword="true"/>, wenn der Dialog mit Ok quittiert wurde; <see langword="false"/>, wenn abgebrochen wurde.</returns>
@@ -184,9 +184,9 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Prft, ob das Anzeigen dieses Reports ntig ist.
+        ///     Prüft, ob das Anzeigen dieses Reports nötig ist.
         /// </summary>
-        /// <returns><I>true</I>, wenn der Report ntig ist, <I>false</I> wenn nicht.</returns>
+        /// <returns><I>true</I>, wenn der Report nötig ist, <I>false</I> wenn nicht.</returns>
         /// <seealso cref="WarnungenNichtAnzeigen"/>
         public bool ShouldShow()
         {

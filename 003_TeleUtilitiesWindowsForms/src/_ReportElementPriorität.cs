@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace TeleUtilities.Windows.Forms
 {
     /// <summary>
-    ///     Prioritt eines einzelnen Elements des Reports
+    ///     Priorität eines einzelnen Elements des Reports
     /// </summary>
     internal enum _ReportElementPriorität : int
     {

@@ -4,12 +4,12 @@ using System.Resources;
 namespace TeleUtilities.Windows.Forms
 {
     /// <summary>
-    ///     Alle in dieser Assiebly verwendeten Texte (lokalisiert durch <see cref="TeleUtilities.Lokalisierung.Selbst"/>).
+    ///     Alle in dieser Assembly verwendeten Texte (lokalisiert durch <see cref="TeleUtilities.Lokalisierung.Selbst"/>).
     /// </summary>
     internal abstract class _Texte
     {
         /// <summary>
-        ///     Der <see cref="System.Resources.ResourceManager"/> fr diese Assembly
+        ///     Der <see cref="System.Resources.ResourceManager"/> für diese Assembly
         /// </summary>
         private static ResourceManager ansichten;
 
@@ -28,7 +28,7 @@ namespace TeleUtilities.Windows.Forms
         }
 
         /// <summary>
-        ///     Der <see cref="System.Resources.ResourceManager"/> fr diese Assembly
+        ///     Der <see cref="System.Resources.ResourceManager"/> für diese Assembly
         /// </summary>
         public static ResourceManager Ansichten
         {
