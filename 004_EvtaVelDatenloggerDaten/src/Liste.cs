@@ -245,7 +245,7 @@ namespace EvtaVel.Datenlogger.Daten
 				{
 					// Each view owns its own table, told apart by its index in the session, so
 					// several lists can coexist in one session.
-					return Liste.Sitzung.Tables[AnsichtTabelle.GetIndiziertenDatenbankName("listcolumns", Liste.Index)] as ListeSpalten;
+					return Liste.Sitzung.Tables[AnsichtTabelle.GetIndiziertenDatenbankName(ListeSpalten.datenbankname, Liste.Index)] as ListeSpalten;
 				}
 			}
 
@@ -409,7 +409,7 @@ namespace EvtaVel.Datenlogger.Daten
 			{
 				get
 				{
-					return Liste.Sitzung.Tables[AnsichtTabelle.GetIndiziertenDatenbankName("listtextentries", Liste.Index)] as ListeTexteinträge;
+					return Liste.Sitzung.Tables[AnsichtTabelle.GetIndiziertenDatenbankName(ListeTexteinträge.datenbankname, Liste.Index)] as ListeTexteinträge;
 				}
 			}
 

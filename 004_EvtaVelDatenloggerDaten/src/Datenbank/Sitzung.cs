@@ -60,7 +60,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 					// insertion.
 					sec = false;
 					// Falls ein Anführungszeichen gefunden wird, toggle den Suchvorgang.
-					if (info.DateTimeFormat.LongTimePattern[index] == @"'"[0])
+					if (info.DateTimeFormat.LongTimePattern[index] == '\'')
 						quot = !quot;
 				}
 		}
@@ -100,23 +100,23 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		}
 		public Projektinfo Projektinfo
 		{
-			get { return Tables["project"] as Projektinfo; }
+			get { return Tables[Projektinfo.datenbankname] as Projektinfo; }
 		}
 		public Einträge Einträge
 		{
-			get { return Tables["entries"] as Einträge; }
+			get { return Tables[Einträge.datenbankname] as Einträge; }
 		}
 		public Tabelleeinträge Tabelleeinträge
 		{
-			get { return Tables["tableentries"] as Tabelleeinträge; }
+			get { return Tables[Tabelleeinträge.datenbankname] as Tabelleeinträge; }
 		}
 		public Texteinträge Texteinträge
 		{
-			get { return Tables["textentries"] as Texteinträge; }
+			get { return Tables[Texteinträge.datenbankname] as Texteinträge; }
 		}
 		public Ansichten Ansichten
 		{
-			get { return Tables["views"] as Ansichten; }
+			get { return Tables[Ansichten.datenbankname] as Ansichten; }
 		}
 		#endregion
 		#region Einträge
