@@ -195,9 +195,8 @@ namespace EvtaVel.Datenlogger.Daten
 			#region Internes
 			private string GetText()
 			{
-				string s = EvtaVel.Datenlogger.Daten.Texte.Daten.GetString(string.Format("{0}.{1}",
+				return EvtaVel.Datenlogger.Daten.Texte.Daten.GetString(string.Format("{0}.{1}",
 					tabelle.GetType().Name, GetType().Name));
-				return s;
 			}
 			#endregion
 		}

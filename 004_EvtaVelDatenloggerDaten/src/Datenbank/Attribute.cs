@@ -69,7 +69,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte) AttributeSpalte.Version).ToString());
+					throw new ArgumentException(null, AttributeSpalte.Version.ToString());
 				}
 			}
 			set
@@ -87,7 +87,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte) AttributeSpalte.Titel).ToString());
+					throw new ArgumentException(null, AttributeSpalte.Titel.ToString());
 				}
 			}
 			set
@@ -105,7 +105,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.Beschreibung).ToString());
+					throw new ArgumentException(null, AttributeSpalte.Beschreibung.ToString());
 				}
 			}
 			set
@@ -127,7 +127,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.GleicheEinträge).ToString());
+					throw new ArgumentException(null, AttributeSpalte.GleicheEinträge.ToString());
 				}
 			}
 			set
@@ -145,7 +145,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.Applikationskennung).ToString());
+					throw new ArgumentException(null, AttributeSpalte.Applikationskennung.ToString());
 				}
 			}
 			set
@@ -163,7 +163,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.CPUSeriennummer).ToString());
+					throw new ArgumentException(null, AttributeSpalte.CPUSeriennummer.ToString());
 				}
 			}
 			set
@@ -192,7 +192,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.AnzahlEinträge).ToString());
+					throw new ArgumentException(null, AttributeSpalte.AnzahlEinträge.ToString());
 				}
 			}
 			set
@@ -210,7 +210,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.AnzahlTexteinträge).ToString());
+					throw new ArgumentException(null, AttributeSpalte.AnzahlTexteinträge.ToString());
 				}
 			}
 			set
@@ -232,7 +232,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.DatumÄltesterEintrag).ToString());
+					throw new ArgumentException(null, AttributeSpalte.DatumÄltesterEintrag.ToString());
 				}
 			}
 			set
@@ -250,7 +250,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 				}
 				catch
 				{
-					throw new ArgumentException(null, ((AttributeSpalte)AttributeSpalte.DatumJüngsterEintrag).ToString());
+					throw new ArgumentException(null, AttributeSpalte.DatumJüngsterEintrag.ToString());
 				}
 			}
 			set

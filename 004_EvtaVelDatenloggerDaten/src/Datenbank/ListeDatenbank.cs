@@ -663,7 +663,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 					{
 						try
 						{
-							writer.WriteAttributeString(Index.ColumnName, ((int)texteintrag.Index).ToString());
+							writer.WriteAttributeString(Index.ColumnName, texteintrag.Index.ToString());
 						}
 						catch
 						{

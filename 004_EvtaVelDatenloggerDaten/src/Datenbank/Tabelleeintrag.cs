@@ -17,7 +17,6 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
         protected Tabelleeintrag(DataRow zeile)
             :base(zeile)
         {
-            return;
         }
         #endregion
 

@@ -70,8 +70,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
         /// </summary>
         private string GetSpaltenDatenbankName(ushort index)
         {
-            string spaltendatenbankname = string.Format("ti{0}", index);
-            return spaltendatenbankname;
+            return string.Format("ti{0}", index);
         }
 
         public Spalte Texteintrag(ushort index)

@@ -25,7 +25,6 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
         protected Texteintrag(DataRow zeile)
             :base(zeile)
         {
-            return;
         }
         #endregion
 
