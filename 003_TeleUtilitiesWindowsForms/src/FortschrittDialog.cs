@@ -634,7 +634,7 @@ namespace TeleUtilities.Windows.Forms {
 		private FortschrittFunktion funktion;
 		private FortschrittBeschreibung beschreibung;
 		private FortschrittAbbrechen abbrechen;
-		private FortschrittDialogResultat _resultat;
+		private FortschrittDialogResultat resultat;
 		private System.Exception ausnahme;
 		private readonly object sperre = new object();
 
@@ -774,10 +774,6 @@ namespace TeleUtilities.Windows.Forms {
 		}
 		public TimeSpan Dauer {
 			get { return ende - start; }
-		}
-		private FortschrittDialogResultat resultat {
-			get { return _resultat; }
-			set { _resultat = value; }
 		}
 		public FortschrittDialogResultat Resultat {
 			get { return resultat; }
