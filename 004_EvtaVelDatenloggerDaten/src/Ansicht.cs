@@ -179,13 +179,13 @@ namespace EvtaVel.Datenlogger.Daten
 				{
 					// Row 0 is the row without an index, created first by the TabelleTexteinträge
 					// constructor. It carries the date/time column's width.
-					TabelleTexteintrag t = TabelleTexteintrag.GetItem(tabelle.Texteinträge.Datenbank, 0);
-					return t.Breite;
+					TabelleTexteintrag texteintrag = TabelleTexteintrag.GetItem(tabelle.Texteinträge.Datenbank, 0);
+					return texteintrag.Breite;
 				}
 				set
 				{
-					TabelleTexteintrag t = TabelleTexteintrag.GetItem(tabelle.Texteinträge.Datenbank, 0);
-					t.Breite = value;
+					TabelleTexteintrag texteintrag = TabelleTexteintrag.GetItem(tabelle.Texteinträge.Datenbank, 0);
+					texteintrag.Breite = value;
 				}
 			}
 			#endregion
@@ -276,8 +276,8 @@ namespace EvtaVel.Datenlogger.Daten
 				{
 					// Shifted by one past row 0, so this[0] is row 1. The int overload of GetItem
 					// selects by row position, not by the index column.
-					TabelleTexteintrag t = TabelleTexteintrag.GetItem(Datenbank, index + 1);
-					return new Texteintrag(t);
+					TabelleTexteintrag texteintrag = TabelleTexteintrag.GetItem(Datenbank, index + 1);
+					return new Texteintrag(texteintrag);
 				}
 			}
 			#endregion

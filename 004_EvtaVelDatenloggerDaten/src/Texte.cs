@@ -21,9 +21,9 @@ namespace EvtaVel.Datenlogger.Daten
 		static
 		Texte()
 			{
-			Assembly manager = System.Reflection.Assembly.GetExecutingAssembly();
-			daten=new ResourceManager(manager.GetName().Name+".Daten", manager);
-			status=new ResourceManager(manager.GetName().Name+".Status", manager);
+			Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+			daten=new ResourceManager(assembly.GetName().Name+".Daten", assembly);
+			status=new ResourceManager(assembly.GetName().Name+".Status", assembly);
 			}
 		
 		/// <summary>

@@ -84,23 +84,23 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		#region Bearbeiten
 		public Ansicht Add(int index, AnsichtTyp typ)
 		{
-			Ansicht d = new Ansicht(this, index, typ);
-			Rows.Add(d);
-			return d;
+			Ansicht ansicht = new Ansicht(this, index, typ);
+			Rows.Add(ansicht);
+			return ansicht;
 		}
 
 
 		public bool AnsichtVorhanden(int index)
 		{
-			DataRow[] z = Select(string.Format("{0} = {1}", Index.ColumnName, index.ToString()));
-			return z.Length > 0;
+			DataRow[] zeilen = Select(string.Format("{0} = {1}", Index.ColumnName, index.ToString()));
+			return zeilen.Length > 0;
 		}
 		public bool AnsichtVorhanden(string titel)
 		{
 			// Quotes are doubled for the filter syntax, so O'Neil becomes 'O''Neil'. Null is
 			// searched as an empty title.
-			DataRow[] z = Select(string.Format("{0} = '{1}'", Titel.ColumnName, (titel ?? string.Empty).Replace("'", "''")));
-			return z.Length > 0;
+			DataRow[] zeilen = Select(string.Format("{0} = '{1}'", Titel.ColumnName, (titel ?? string.Empty).Replace("'", "''")));
+			return zeilen.Length > 0;
 		}
 
 
@@ -109,17 +109,17 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		/// </summary>
 		public virtual void Remove(int index)
 		{
-			DataRow[] t = Select(string.Format("{0} = {1}", Index.ColumnName, index.ToString()));
-			foreach (DataRow t1 in t)
-				Rows.Remove(t1);
+			DataRow[] zeilen = Select(string.Format("{0} = {1}", Index.ColumnName, index.ToString()));
+			foreach (DataRow zeile in zeilen)
+				Rows.Remove(zeile);
 		}
 
 
 		public Ansicht Suche(int index)
 		{
-			DataRow[] z = Select(string.Format("{0} = {1}", Index.ColumnName, index.ToString()));
+			DataRow[] zeilen = Select(string.Format("{0} = {1}", Index.ColumnName, index.ToString()));
 			// Returns the first match, or null.
-			return z.Length > 0 ? Ansicht.Convert(z[0]) : null;
+			return zeilen.Length > 0 ? Ansicht.Convert(zeilen[0]) : null;
 		}
 		#endregion
 
@@ -133,23 +133,23 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		/// </summary>
 		public override bool Speichern(XmlTextWriter writer, DataRow zeile)
 		{
-			Ansicht ze;
+			Ansicht ansicht;
 			try
 			{
-				ze = Ansicht.Convert(zeile);
+				ansicht = Ansicht.Convert(zeile);
 				writer.WriteStartElement(TableName);
 				try
 				{
 					// Pflichtfelder
-					writer.WriteAttributeString(Index.ColumnName, ze.Index.ToString());
-					writer.WriteAttributeString(Typ.ColumnName, ((int)ze.Typ).ToString());
+					writer.WriteAttributeString(Index.ColumnName, ansicht.Index.ToString());
+					writer.WriteAttributeString(Typ.ColumnName, ((int)ansicht.Typ).ToString());
 
 					// Sonstige Daten
-					writer.WriteAttributeString(Titel.ColumnName, ze.Titel);
-					if (ze.FilterAnfang != null)
-						writer.WriteAttributeString(FilterAnfang.ColumnName, ((DateTime)ze.FilterAnfang).ToString("G", Daten.Sitzung.InvariantInfo));
-					if (ze.FilterEnde != null)
-						writer.WriteAttributeString(FilterEnde.ColumnName, ((DateTime)ze.FilterEnde).ToString("G", Daten.Sitzung.InvariantInfo));
+					writer.WriteAttributeString(Titel.ColumnName, ansicht.Titel);
+					if (ansicht.FilterAnfang != null)
+						writer.WriteAttributeString(FilterAnfang.ColumnName, ((DateTime)ansicht.FilterAnfang).ToString("G", Daten.Sitzung.InvariantInfo));
+					if (ansicht.FilterEnde != null)
+						writer.WriteAttributeString(FilterEnde.ColumnName, ((DateTime)ansicht.FilterEnde).ToString("G", Daten.Sitzung.InvariantInfo));
 				}
 				catch { }
 				writer.WriteEndElement();

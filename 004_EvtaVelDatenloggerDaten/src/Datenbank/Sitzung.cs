@@ -27,11 +27,11 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 			// Cultures are cloned because the shared instances are read-only and their patterns
 			// cannot be changed.
 			CultureInfo cultureInfo = CultureInfo.InvariantCulture.Clone() as CultureInfo;
-			DezimahlstellenFürZeit(cultureInfo);
+			DezimalstellenFürZeit(cultureInfo);
 			InvariantInfo = cultureInfo;
 
 			cultureInfo = CultureInfo.CurrentCulture.Clone() as CultureInfo;
-			DezimahlstellenFürZeit(cultureInfo);
+			DezimalstellenFürZeit(cultureInfo);
 			CurrentInfo = cultureInfo;
 		}
 		/// <summary>
@@ -39,7 +39,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		/// of each run that is outside quotes. For example, "HH:mm:ss" becomes "HH:mm:ss.f".
 		/// Working backwards keeps the earlier indices valid after an insert.
 		/// </summary>
-		private static void DezimahlstellenFürZeit(CultureInfo info)
+		private static void DezimalstellenFürZeit(CultureInfo info)
 		{
 			// Durchsuche den Datumstextteil nach Sekundenangaben
 			int index = info.DateTimeFormat.LongTimePattern.Length;

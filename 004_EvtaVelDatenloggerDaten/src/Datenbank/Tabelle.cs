@@ -115,27 +115,27 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 			this.Columns.Add(new Spalte(GetSpaltenDatenbankName(TabelleTexteinträgeSpalte.Breite), typeof(int)));
 
 			// Daten einfügen
-			TabelleTexteintrag te = TabelleTexteintrag.Convert(NewRow());
-			te.Breite = 120;
-			this.Rows.Add(te);
+			TabelleTexteintrag tabelletexteintrag = TabelleTexteintrag.Convert(NewRow());
+			tabelletexteintrag.Breite = 120;
+			this.Rows.Add(tabelletexteintrag);
 
 			DataRow[] zeilen = tabelle.Sitzung.Texteinträge.Select(
 				String.Format("({0} >= 512) AND ({0} <= 1023)", tabelle.Sitzung.Texteinträge.Index.ColumnName));
-			foreach (DataRow z in zeilen)
+			foreach (DataRow zeile in zeilen)
 			{
-				Texteintrag t = Texteintrag.Convert(z);
+				Texteintrag texteintrag = Texteintrag.Convert(zeile);
 				// New entry rows start invisible with the standard width of 60.
-				te = new TabelleTexteintrag(this, t.Index);
-				this.Rows.Add(te);
+				tabelletexteintrag = new TabelleTexteintrag(this, texteintrag.Index);
+				this.Rows.Add(tabelletexteintrag);
 			}
 
 			zeilen = tabelle.Sitzung.Texteinträge.Select(
 				String.Format("({0} >= 0) AND ({0} <= 511)", tabelle.Sitzung.Texteinträge.Index.ColumnName));
-			foreach (DataRow z in zeilen)
+			foreach (DataRow zeile in zeilen)
 			{
-				Texteintrag t = Texteintrag.Convert(z);
-				te = new TabelleTexteintrag(this, t.Index);
-				this.Rows.Add(te);
+				Texteintrag texteintrag = Texteintrag.Convert(zeile);
+				tabelletexteintrag = new TabelleTexteintrag(this, texteintrag.Index);
+				this.Rows.Add(tabelletexteintrag);
 			}
 		}
 		#endregion
@@ -193,22 +193,22 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		/// </summary>
 		public override bool Speichern(XmlTextWriter writer, DataRow zeile)
 		{
-			TabelleTexteintrag ze;
+			TabelleTexteintrag tabelletexteintrag;
 			try
 			{
-				ze = TabelleTexteintrag.Convert(zeile);
+				tabelletexteintrag = TabelleTexteintrag.Convert(zeile);
 				writer.WriteStartElement(TableName);
 				try
 				{
 					// Pflichtfelder
 					if (!zeile.IsNull(Index))
 					{
-						writer.WriteAttributeString(Index.ColumnName, ze.Index.ToString());
-						writer.WriteAttributeString(Sichtbar.ColumnName, ze.Sichtbar.ToString());
+						writer.WriteAttributeString(Index.ColumnName, tabelletexteintrag.Index.ToString());
+						writer.WriteAttributeString(Sichtbar.ColumnName, tabelletexteintrag.Sichtbar.ToString());
 					}
 
 					// Sonstige Daten
-					writer.WriteAttributeString(Breite.ColumnName, ze.Breite.ToString());
+					writer.WriteAttributeString(Breite.ColumnName, tabelletexteintrag.Breite.ToString());
 				}
 				catch { }
 				writer.WriteEndElement();

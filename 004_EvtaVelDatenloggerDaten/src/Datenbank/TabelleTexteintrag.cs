@@ -105,20 +105,20 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		{
 			get
 			{
-				Texteintrag t = Texteintrag;
-				return t == null ? null: t.Textkurz;
+				Texteintrag texteintrag = Texteintrag;
+				return texteintrag == null ? null: texteintrag.Textkurz;
 			}
 		}
 		public string Textlang
 		{
 			get
 			{
-				Texteintrag t = Texteintrag;
-				return t ==
+				Texteintrag texteintrag = Texteintrag;
+				return texteintrag ==
 					null ?
-					null : string.Format(t.Texthinten == null ?
+					null : string.Format(texteintrag.Texthinten == null ?
 					"{0}" : "{0}{1}{2}",
-					t.Textvorne, "###", t.Texthinten);
+					texteintrag.Textvorne, "###", texteintrag.Texthinten);
 			}
 		}
 
@@ -126,9 +126,9 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		{
 			get
 			{
-				Texteintrag t = Texteintrag;
+				Texteintrag texteintrag = Texteintrag;
 				// -1 when no text entry matches this index.
-				return t == null ? -1: t.Benutzt;
+				return texteintrag == null ? -1: texteintrag.Benutzt;
 			}
 		}
 		#endregion
@@ -157,10 +157,10 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
 		/// </summary>
 		public static TabelleTexteintrag GetItem(TabelleTexteinträge tabelletexteinträge, ushort index)
 		{
-			DataRow[] z = tabelletexteinträge.Select(
+			DataRow[] zeilen = tabelletexteinträge.Select(
 				string.Format("{0} = {1}", tabelletexteinträge.Index.ColumnName,
 				index.ToString()));
-			return z.Length <= 0 ? null : new TabelleTexteintrag(z[0]);
+			return zeilen.Length <= 0 ? null : new TabelleTexteintrag(zeilen[0]);
 		}
 		#endregion
 		#endregion
