@@ -219,7 +219,7 @@ namespace EvtaVel.Datenlogger.Daten.Datenbank
         }
         #endregion
 
-        #region Methoden: Einlesen
+        #region Methoden: Speichern
         /// <summary>
         /// Writes one element per overwritten row and returns true only then; any failure is
         /// swallowed and reported as false.
